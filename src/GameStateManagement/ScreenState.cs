@@ -1,0 +1,13 @@
+namespace GameStateManagement
+{
+    public enum ScreenState
+    {
+        /// <summary>
+        /// TransitionOn is the first member, so a default ScreenState is TransitionOn.
+        /// </summary>
+        TransitionOn,
+        Active,
+        TransitionOff,
+        Hidden
+    }
+}
