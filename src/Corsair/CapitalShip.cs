@@ -561,7 +561,7 @@ namespace Corsair
 
             // All automatic turrets fire together once every 0.4 seconds of real time, and only
             // while at least one target is alive.
-            if (m_Targets.Count > 0 && time.TotalRealTime > firedelay)
+            if (m_Targets.Count > 0 && time.TotalGameTime > firedelay)
             {
                 for (int i = 0; i < m_Turrents.Length; i++)
                 {
@@ -570,7 +570,7 @@ namespace Corsair
                         FireShot(i, time);
                 }
 
-                firedelay = time.TotalRealTime + TimeSpan.FromSeconds(.4);
+                firedelay = time.TotalGameTime + TimeSpan.FromSeconds(.4);
             }
 
             switch (game.gameInfo.GetGameType())
@@ -586,10 +586,10 @@ namespace Corsair
                             // A trigger must be past 0.9 to count. Manual fire is limited to one
                             // shot every 0.2 seconds per player, which is separate from the
                             // automatic volley timer.
-                            if (time.TotalRealTime > playerdelay)
+                            if (time.TotalGameTime > playerdelay)
                             {
                                 FireShot(selectedTurrent, time);
-                                playerdelay = time.TotalRealTime + TimeSpan.FromSeconds(.2);
+                                playerdelay = time.TotalGameTime + TimeSpan.FromSeconds(.2);
                             }
                         }
 
@@ -627,10 +627,10 @@ namespace Corsair
                         var state = GamePad.GetState(id);
                         if (state.Triggers.Right > .9f || state.Triggers.Left > .9f)
                         {
-                            if (time.TotalRealTime > playerdelay)
+                            if (time.TotalGameTime > playerdelay)
                             {
                                 FireShot(selectedTurrent, time);
-                                playerdelay = time.TotalRealTime + TimeSpan.FromSeconds(.2);
+                                playerdelay = time.TotalGameTime + TimeSpan.FromSeconds(.2);
                             }
                         }
 
@@ -672,19 +672,19 @@ namespace Corsair
 
                         if (state1.Triggers.Right > .9f || state1.Triggers.Left > .9f)
                         {
-                            if (time.TotalRealTime > playerdelay)
+                            if (time.TotalGameTime > playerdelay)
                             {
                                 FireShot(selectedTurrent, time);
-                                playerdelay = time.TotalRealTime + TimeSpan.FromSeconds(.2);
+                                playerdelay = time.TotalGameTime + TimeSpan.FromSeconds(.2);
                             }
                         }
 
                         if (state2.Triggers.Right > .9f || state2.Triggers.Left > .9f)
                         {
-                            if (time.TotalRealTime > playerdelay2)
+                            if (time.TotalGameTime > playerdelay2)
                             {
                                 FireShot(selectedTurrent2, time);
-                                playerdelay2 = time.TotalRealTime + TimeSpan.FromSeconds(.2);
+                                playerdelay2 = time.TotalGameTime + TimeSpan.FromSeconds(.2);
                             }
                         }
 
@@ -706,10 +706,10 @@ namespace Corsair
                         var state = GamePad.GetState(id);
                         if (state.Triggers.Right > .9f || state.Triggers.Left > .9f)
                         {
-                            if (time.TotalRealTime > playerdelay)
+                            if (time.TotalGameTime > playerdelay)
                             {
                                 FireShot(selectedTurrent, time);
-                                playerdelay = time.TotalRealTime + TimeSpan.FromSeconds(.2);
+                                playerdelay = time.TotalGameTime + TimeSpan.FromSeconds(.2);
                             }
                         }
 
@@ -747,19 +747,19 @@ namespace Corsair
 
                     if (new_state1.Triggers.Right > .9f || new_state1.Triggers.Left > .9f)
                     {
-                        if (time.TotalRealTime > playerdelay)
+                        if (time.TotalGameTime > playerdelay)
                         {
                             FireShot(selectedTurrent, time);
-                            playerdelay = time.TotalRealTime + TimeSpan.FromSeconds(.2);
+                            playerdelay = time.TotalGameTime + TimeSpan.FromSeconds(.2);
                         }
                     }
 
                     if (new_state2.Triggers.Right > .9f || new_state2.Triggers.Left > .9f)
                     {
-                        if (time.TotalRealTime > playerdelay2)
+                        if (time.TotalGameTime > playerdelay2)
                         {
                             FireShot(selectedTurrent2, time);
-                            playerdelay2 = time.TotalRealTime + TimeSpan.FromSeconds(.2);
+                            playerdelay2 = time.TotalGameTime + TimeSpan.FromSeconds(.2);
                         }
                     }
 

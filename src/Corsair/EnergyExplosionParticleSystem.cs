@@ -49,7 +49,7 @@ namespace Corsair
             maxRotationSpeed = MathHelper.PiOver4;
 
             // Additive blending makes overlapping sparks add up to brighter spots.
-            spriteBlendMode = SpriteBlendMode.Additive;
+            spriteBlendMode = BlendState.Additive;
         }
 
 

@@ -32,7 +32,7 @@ namespace Corsair
             maxRotationSpeed = MathHelper.PiOver4;
 
             // Additive blending makes overlapping particles brighten rather than cover each other.
-            spriteBlendMode = SpriteBlendMode.Additive;
+            spriteBlendMode = BlendState.Additive;
         }
 
         protected override void InitializeParticle(Particle p, Vector2 where)

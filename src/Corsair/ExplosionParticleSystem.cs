@@ -33,7 +33,7 @@ namespace Corsair
             maxRotationSpeed = MathHelper.PiOver4;
 
             // Additive blending makes overlapping particles brighter.
-            spriteBlendMode = SpriteBlendMode.Additive;
+            spriteBlendMode = BlendState.Additive;
         }
 
         // particles slow down to a stop over their lifetime

@@ -20,7 +20,7 @@ namespace Corsair
         public static Random rand = new Random();
         AIBot[] aibots;
         ContentManager Content;
-        Starfield m_Starfield;
+        StarfieldMenu m_Starfield;
         PlayerIndex topgunWinnerPlayerIndex;
         /// <summary>
         /// Cycles the corsair help images, one every 12 seconds, through phases 0–5 and then back
@@ -53,7 +53,7 @@ namespace Corsair
 
             public void Draw(SpriteBatch batch, ScreenManager mgr)
             {
-                batch.Begin(SpriteBlendMode.AlphaBlend);
+                batch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
                 SpriteFont font = mgr.Font;
 
                 switch (phase)
@@ -103,7 +103,7 @@ namespace Corsair
 
             public void Draw(SpriteBatch batch)
             {
-                batch.Begin(SpriteBlendMode.AlphaBlend);
+                batch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
 
 
                 switch (phase)
@@ -283,7 +283,7 @@ namespace Corsair
 
             starfield_velocity = -18;
             starfield_x = 640;
-            m_Starfield = new Starfield(new Vector2(starfield_x, starfield_y), ScreenManager.GraphicsDevice, Content);
+            m_Starfield = new StarfieldMenu(new Vector2(starfield_x, starfield_y), ScreenManager.GraphicsDevice, Content);
             m_Starfield.LoadContent();
 
             gui = Content.Load<Texture2D>(@"Textures\gui");
@@ -1786,7 +1786,7 @@ namespace Corsair
               m_Starfield.Draw(new Vector2(starfield_x, starfield_y));
 
                 //Trail creation
-                spriteBatch.Begin(SpriteBlendMode.Additive);
+                spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.Additive);
                 for (int i = 0; i < m_Players.Length; i++)
                 {
                     if (m_Players[i].accelerating && m_Players[i].alive)
@@ -1807,7 +1807,7 @@ namespace Corsair
                 //END Starfield
 
                 //Load our Gui
-                spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
+                spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
 
                 //Load our timer
                 spriteBatch.DrawString(timerFont, timer, new Vector2(607, 71), Color.DarkGreen);
@@ -1839,7 +1839,7 @@ namespace Corsair
                 //End Draw Projectiles
                
                 //Draw all sparks in the game
-                spriteBatch.Begin(SpriteBlendMode.Additive);
+                spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.Additive);
                 //draw the sparks
                 StandardShot.Particles.Draw(spriteBatch, gameTime, ScreenManager.Game.GraphicsDevice.Viewport);
 
@@ -1868,7 +1868,7 @@ namespace Corsair
                 m_Starfield.Draw(new Vector2(starfield_x, starfield_y));
 
                 //Trail creation
-                spriteBatch.Begin(SpriteBlendMode.Additive);
+                spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.Additive);
                 for (int i = 0; i < m_Players.Length; i++)
                 {
                     if (m_Players[i].accelerating && m_Players[i].alive)
@@ -1882,7 +1882,7 @@ namespace Corsair
                 //END Starfield
 
                 //Load our Gui
-                spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
+                spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
 
                 //Load our timer
                 spriteBatch.DrawString(timerFont, timer, new Vector2(607, 71), Color.DarkGreen);
@@ -1910,7 +1910,7 @@ namespace Corsair
                 m_Starfield.Draw(new Vector2(starfield_x, starfield_y));
 
                 //Trail creation
-                spriteBatch.Begin(SpriteBlendMode.Additive);
+                spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.Additive);
                 if (capital != null)
                 if (capital.alive)
                 {
@@ -1923,7 +1923,7 @@ namespace Corsair
                 //END Starfield
 
                 //Load our Gui
-                spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
+                spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
 
                 //Load our timer
                 spriteBatch.DrawString(timerFont, timer, new Vector2(607, 71), Color.DarkGreen);
@@ -1952,7 +1952,7 @@ namespace Corsair
 
                 if (gameInfo.GetGameType() != GameType.TopGun && gameInfo.GetGameType() != GameType.Versus)
                 {
-                    spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
+                    spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
                     // The teletype text is drawn over the level splash in the same batch.
                     spriteBatch.Draw(currentLevel.LevelSplash, new Vector2(0, 0), Color.White);
                     currentLevel.Video.DrawTeleType(spriteBatch);
@@ -1961,25 +1961,25 @@ namespace Corsair
             }
             else if (state == GameState.GameOverLoseCorsair)
             {
-                spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
+                spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
                 spriteBatch.Draw(corsairGameLose, new Vector2(0, 0), Color.White);
                 spriteBatch.End();
             }
             else if (state == GameState.GameOverWinCorsair)
             {
-                spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
+                spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
                 spriteBatch.Draw(corsairGameWin, new Vector2(0, 0), Color.White);
                 spriteBatch.End();
             }
             else if (state == GameState.GameOverWinDecimator)
             {
-                spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
+                spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
                 spriteBatch.Draw(decimatorGameWin, new Vector2(0, 0), Color.White);
                 spriteBatch.End();
             }
             else if (state == GameState.GameOverLoseDecimator)
             {
-                spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
+                spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
                 spriteBatch.Draw(decimatorGameLose, new Vector2(0, 0), Color.White);
                 spriteBatch.End();
             }
@@ -1987,14 +1987,14 @@ namespace Corsair
             {
                 if (gameInfo.GetGameType() != GameType.TopGun && gameInfo.GetGameType() != GameType.Versus)
                 {
-                    spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
+                    spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
                     currentLevel.Video.DrawVideo(spriteBatch, new Rectangle(0, 0, 1280, 720));
                     spriteBatch.End();
                 }
             }
             else if (state == GameState.Credits)
             {
-                spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
+                spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
                 spriteBatch.Draw(credits, new Vector2(0, 0), Color.White);
                 spriteBatch.End();
             }
@@ -2013,7 +2013,7 @@ namespace Corsair
                         corsairs += s.lifes;
                     }
                     corsairsDestroyed -= corsairs;
-                    spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
+                    spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
                     spriteBatch.Draw(corsairwin, new Vector2(0, 0), Color.White);
                     // Two named levels place their win image at x 0; all others are offset to x
                     // 133.
@@ -2054,7 +2054,7 @@ namespace Corsair
                     {
                         corsairs += s.lifes;
                     }
-                    spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
+                    spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
                     spriteBatch.Draw(corsairwin, new Vector2(0, 0), Color.White);
                     if (currentLevel.VideoName != "S18" && currentLevel.VideoName != "Altair III")
                         spriteBatch.Draw(currentLevel.LevelWinSplash, new Vector2(133, 73), new Color(255, 255, 255, .72f));
@@ -2098,7 +2098,7 @@ namespace Corsair
                 // The winner is shown as "Player N" (pad index plus one) unless a signed-in gamer
                 // on that pad supplies a gamertag.
                 string pName = string.Format("Player {0}", (int)topgunWinnerPlayerIndex + 1);
-                spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
+                spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
                 foreach (SignedInGamer player in Gamer.SignedInGamers)
                 {
                     if (player.PlayerIndex == topgunWinnerPlayerIndex)
@@ -2128,7 +2128,7 @@ namespace Corsair
             }
             else if (state == GameState.VsCorsairWin)
             {
-                spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
+                spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
 
                 spriteBatch.Draw(vsCorsairsWin, new Vector2(0, 0), Color.White);
 
@@ -2141,7 +2141,7 @@ namespace Corsair
             }
             else if (state == GameState.VsDecimatorWin)
             {
-                spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
+                spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
 
                 spriteBatch.Draw(vsDecimatorWin, new Vector2(0, 0), Color.White);
                 SpriteFont sf = this.ScreenManager.Font;

@@ -25,7 +25,7 @@ namespace Corsair
                 // to.
                 doc.XmlResolver = null;
 
-                string scorePath = Microsoft.Xna.Framework.Storage.StorageContainer.TitleLocation + "\\Content\\" + filename;
+                string scorePath = Microsoft.Xna.Framework.Storage.StorageContainer.TitleLocation + "/Content/" + filename;
 
                 doc.Load(scorePath);
 

@@ -39,7 +39,7 @@ namespace Corsair
             maxRotationSpeed = MathHelper.PiOver4;
 
             // use additive blending
-            spriteBlendMode = SpriteBlendMode.Additive;
+            spriteBlendMode = BlendState.Additive;
         }
 
         protected override void InitializeParticle(Particle p, Vector2 where) 

@@ -62,7 +62,7 @@ namespace Corsair
                 particles[i].position = position;
                 particles[i].Texture = tmpTexture;
                 // Alpha 0, so particles stay invisible until first placed.
-                particles[i].color = new Color(particles[i].color.R, particles[i].color.G, particles[i].color.B, 0);
+                particles[i].color = new Color(particles[i].color.R, particles[i].color.G, particles[i].color.B, (byte)0);
                 particles[i].scale = baseScale;
                 // 32 pixels scaled; a scale of 0.5 gives 16 by 16.
                 particles[i].width = (int)(32 * baseScale);

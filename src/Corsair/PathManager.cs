@@ -32,11 +32,11 @@ namespace Corsair
 
             FileStream file;
 
-            ICollection<string> filenames = Directory.GetFiles(StorageContainer.TitleLocation + @"\Content\Data\");
+            ICollection<string> filenames = Directory.GetFiles(StorageContainer.TitleLocation + "/Content/Data/");
 
             XmlReaderSettings settings = new XmlReaderSettings();
             // DTD processing and external entity resolution are turned off for these files.
-            settings.ProhibitDtd = true;
+            settings.DtdProcessing = DtdProcessing.Prohibit;
             settings.XmlResolver = null;
 
             foreach (string name in filenames)

@@ -5,7 +5,6 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
 
 namespace Corsair
@@ -185,8 +184,8 @@ namespace Corsair
                 if (respawning && DateTime.Now > respawntime)
                 {
                     alive = true;
-                    // Compared against TotalRealTime at the start of UpdateShip.
-                    respawninvincibility = time.TotalRealTime + TimeSpan.FromSeconds(3);
+                    // Compared against TotalGameTime at the start of UpdateShip.
+                    respawninvincibility = time.TotalGameTime + TimeSpan.FromSeconds(3);
                     invincible = true;
                     if (m_Index != null)
                     {
@@ -213,7 +212,7 @@ namespace Corsair
         public void UpdateShip(GameTime time)
         {
             // Checked before the alive test, so it runs every frame, including while dead.
-            if (time.TotalRealTime > respawninvincibility) invincible = false;
+            if (time.TotalGameTime > respawninvincibility) invincible = false;
             if (!alive) { ReSpawn(time, false); return; }
             // Adds 15 energy per second, capped at 250. Going from 0 to full takes 17 seconds.
             if (time.TotalGameTime > EnergyRecharge)
@@ -267,10 +266,10 @@ namespace Corsair
                     {
                         // Fires only when A goes from released to pressed and the delay has
                         // passed. Holding A does not auto-fire.
-                        if (m_PreviousState.Buttons.A == ButtonState.Released && time.TotalRealTime > playerdelay)
+                        if (m_PreviousState.Buttons.A == ButtonState.Released && time.TotalGameTime > playerdelay)
                         {
                             FireShot(time);
-                            playerdelay = time.TotalRealTime + TimeSpan.FromSeconds(firedelay);
+                            playerdelay = time.TotalGameTime + TimeSpan.FromSeconds(firedelay);
                         }
                     }
                 }

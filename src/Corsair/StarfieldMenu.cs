@@ -104,7 +104,7 @@ namespace Corsair
             cloudEffectPosition = cloudEffect.Parameters["Position"];
 
             // create 1x1 star texture
-            this.starTexture = new Texture2D(graphicsDevice, 1, 1, 1, TextureUsage.None, SurfaceFormat.Color);
+            this.starTexture = new Texture2D(graphicsDevice, 1, 1);
             this.starTexture.SetData(new Color[] { Color.White });
 
             this.spriteBatch = new SpriteBatch(graphicsDevice);
@@ -177,24 +177,19 @@ namespace Corsair
             this.starfieldRectangle.Height = 720;
 
             // draw for current position and recalc star positions or reset if too far off
-            spriteBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Deferred, SaveStateMode.None);
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.Opaque);
             // With no blending, this fill overwrites whatever was drawn before.
             spriteBatch.Draw(starTexture, this.starfieldRectangle, backgroundColor);
             spriteBatch.End();
 
             // Draw the clouds
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None);
-
-            cloudEffect.Begin();
             // The shader gets the current position, so the clouds follow it.
             cloudEffectPosition.SetValue(this.position);
 
-            cloudEffect.CurrentTechnique.Passes[0].Begin();
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend, null, null, null, cloudEffect);
             spriteBatch.Draw(this.cloudTexture, this.starfieldRectangle,
                              null, Color.White, 0, Vector2.Zero,
                              SpriteEffects.None, 1);
-            cloudEffect.CurrentTechnique.Passes[0].End();
-            cloudEffect.End();
 
             spriteBatch.End();
             // For example, a movement of (100, 100) has length about 141, which is over 128. Stars

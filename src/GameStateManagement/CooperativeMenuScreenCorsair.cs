@@ -565,7 +565,7 @@ namespace GameStateManagement
 
             Vector2 titlePosition = new Vector2(640, 100);
             Vector2 titleOrigin = spriteFont.MeasureString(menuTitle) / 2;
-            Color titleColor = new Color(2, 131, 191, TransitionAlpha);
+            Color titleColor = new Color(2, 131, 191, (int)TransitionAlpha);
             float titleScale = 1.25f;
 
             // The title slides up by as much as 100 pixels during transitions.

@@ -46,7 +46,7 @@ namespace GameStateManagement
 
         public override void Draw(GameTime gameTime)
         {
-            ScreenManager.SpriteBatch.Begin(SpriteBlendMode.AlphaBlend);
+            ScreenManager.SpriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
             ScreenManager.SpriteBatch.Draw(control, new Vector2(0.0f, 0.0f), Color.White);
             // The B icon is drawn at half size and centred on (975, 620) through its half-size
             // origin, just left of the "Cancel" label at x 1000.

@@ -81,7 +81,7 @@ namespace GameStateManagement
             
 
             // Tint the text a more saturated blue
-            Color color = new Color(2, 131, 191, TransitionAlpha);
+            Color color = new Color(2, 131, 191, (int)TransitionAlpha);
 
             // Squaring eases the slide. At TransitionPosition 1 the header rises 100 pixels, from
             // Y 150 to Y 50.

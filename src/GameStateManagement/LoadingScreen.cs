@@ -111,7 +111,7 @@ namespace GameStateManagement
                 Vector2 textSize = font.MeasureString("Loading...");
                 Vector2 textPosition = (viewportSize - textSize) / 2;
 
-                Color color = new Color(255, 255, 255, TransitionAlpha);
+                Color color = new Color(255, 255, 255, (int)TransitionAlpha);
 
                 spriteBatch.Begin();
                 if (Guide.IsTrialMode)

@@ -221,7 +221,7 @@ namespace GameStateManagement
 
             // The title image is stretched over the whole viewport first, so entries and text draw
             // on top of it.
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
             spriteBatch.Draw(title, fullscreen, Color.White);
 
             for (int i = 0; i < menuEntries.Count; i++)

@@ -614,7 +614,7 @@ namespace GameStateManagement
             // Draw the menu title.
             Vector2 titlePosition = new Vector2(640, 100);
             Vector2 titleOrigin = font.MeasureString(menuTitle) / 2;
-            Color titleColor = new Color(2, 131, 191, TransitionAlpha);
+            Color titleColor = new Color(2, 131, 191, (int)TransitionAlpha);
             float titleScale = 1.25f;
             titlePosition.Y -= transitionOffset * 100;
             spriteBatch.DrawString(font, menuTitle, titlePosition, titleColor, 0,

@@ -578,7 +578,7 @@ namespace GameStateManagement
             // Draw the menu title centered on the screen
             Vector2 titlePosition = new Vector2(1280 / 2, 100);
             Vector2 titleOrigin = font.MeasureString(menuTitle) / 2;
-            Color titleColor = new Color((byte)2, (byte)131, 191, TransitionAlpha);
+            Color titleColor = new Color((byte)2, (byte)131, 191, (int)TransitionAlpha);
             float titleScale = 1.25f;
 
             titlePosition.Y -= transitionOffset * 100;

@@ -548,7 +548,7 @@ namespace GameStateManagement
             Vector2 titlePosition = new Vector2(640f, 100);
             // Using half the measured size as the origin centres the title on X 640 at any scale.
             Vector2 titleOrigin = font.MeasureString(menuTitle) / 2;
-            Color titleColor = new Color(2, 131, 191, TransitionAlpha);
+            Color titleColor = new Color(2, 131, 191, (int)TransitionAlpha);
             float titleScale = 1.25f;
 
             // The title rises up to 100px as it transitions, fading through TransitionAlpha.

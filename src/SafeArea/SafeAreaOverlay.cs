@@ -28,7 +28,7 @@ namespace SafeArea
         {
             Viewport viewport = GraphicsDevice.Viewport;
 
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
 
             // Drawn unscaled at the origin, so the texture's own size decides what it covers.
             spriteBatch.Draw(texture, new Vector2(0, 0), Color.White);
