@@ -62,11 +62,17 @@ namespace Corsair
 
         public static Texture2D GetResource(string name)
         {
+            Resource res;
+            if (m_Resources.TryGetValue(name, out res))
+                return res.resource;
             return null;
         }
 
         public static Rectangle? GetResourceBounds(string name)
         {
+            Resource res;
+            if (m_Resources.TryGetValue(name, out res))
+                return res.rect;
             return null;
         }
 
@@ -77,6 +83,19 @@ namespace Corsair
         {
             int outStart = 0;
             int outEnd = 0;
+            bool found = false;
+
+            // Names such as "prefix01" to "prefix18": the part after the prefix must be a number.
+            foreach (string name in m_Resources.Keys)
+            {
+                int index;
+                if (name.StartsWith(prefix) && int.TryParse(name.Substring(prefix.Length), out index))
+                {
+                    if (!found || index < outStart) outStart = index;
+                    if (!found || index > outEnd) outEnd = index;
+                    found = true;
+                }
+            }
 
             start = outStart;
             end = outEnd;
