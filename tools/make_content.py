@@ -133,12 +133,12 @@ def xnb(reader, body, compress=False):
 
 
 def colour(name):
-    if name == 'safe720':
-        return bytes(4)  # drawn over every screen, so fully transparent
+    if name in ('safe720', 'Textures/gui'):
+        return bytes(4)  # overlays drawn over every screen and over the game: fully transparent
     h = hashlib.md5(name.encode()).digest()
     rgb = [40 + h[0] % 200, 40 + h[1] % 200, 40 + h[2] % 200]
-    if name in ('MenuTextures/select', 'MenuTextures/multiselect'):
-        return bytes([c * 96 // 255 for c in rgb] + [96])  # highlights drawn over text: translucent, premultiplied
+    if name in ('MenuTextures/select', 'MenuTextures/multiselect', 'MenuTextures/clouds'):
+        return bytes([c * 96 // 255 for c in rgb] + [96])  # drawn over text or stars: translucent, premultiplied
     return bytes(rgb + [255])
 
 
