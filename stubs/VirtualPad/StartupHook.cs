@@ -80,29 +80,43 @@ internal class StartupHook
         return events;
     }
 
+    static WasInit wasInit;
+    static AttachVirtual attach;
+    static JoystickOpen open;
+    static SetVirtualButton setButton;
+    static SetVirtualAxis setAxis;
+
     static T Function<T>(IntPtr library, string name)
     {
         return Marshal.GetDelegateForFunctionPointer<T>(NativeLibrary.GetExport(library, name));
     }
 
-    static void Play(List<PadEvent> events)
+    /// <summary>
+    /// Binds to the game's SDL: the same file MonoGame loads, so both use one SDL.
+    /// </summary>
+    static void Load()
     {
-        // The same file MonoGame loads, so both use one SDL.
+        if (wasInit != null)
+            return;
         string path = Path.Combine(AppContext.BaseDirectory, "runtimes", "linux-x64", "native", "libSDL2-2.0.so.0");
         IntPtr sdl = NativeLibrary.Load(File.Exists(path) ? path : "libSDL2-2.0.so.0");
 
-        WasInit wasInit = Function<WasInit>(sdl, "SDL_WasInit");
-        AttachVirtual attach = Function<AttachVirtual>(sdl, "SDL_JoystickAttachVirtual");
-        JoystickOpen open = Function<JoystickOpen>(sdl, "SDL_JoystickOpen");
-        SetVirtualButton setButton = Function<SetVirtualButton>(sdl, "SDL_JoystickSetVirtualButton");
-        SetVirtualAxis setAxis = Function<SetVirtualAxis>(sdl, "SDL_JoystickSetVirtualAxis");
+        attach = Function<AttachVirtual>(sdl, "SDL_JoystickAttachVirtual");
+        open = Function<JoystickOpen>(sdl, "SDL_JoystickOpen");
+        setButton = Function<SetVirtualButton>(sdl, "SDL_JoystickSetVirtualButton");
+        setAxis = Function<SetVirtualAxis>(sdl, "SDL_JoystickSetVirtualAxis");
+        wasInit = Function<WasInit>(sdl, "SDL_WasInit");
+    }
 
+    /// <summary>
+    /// Attaches the pads once the game's SDL runs its game-controller part; they become
+    /// PlayerIndex.One onward.
+    /// </summary>
+    internal static IntPtr[] Attach(int pads)
+    {
+        Load();
         while ((wasInit(SDL_INIT_GAMECONTROLLER) & SDL_INIT_GAMECONTROLLER) == 0)
             Thread.Sleep(20);
-
-        int pads = 0;
-        foreach (PadEvent e in events)
-            pads = Math.Max(pads, e.Pad);
 
         IntPtr[] joysticks = new IntPtr[pads];
         for (int i = 0; i < pads; i++)
@@ -110,6 +124,27 @@ internal class StartupHook
             int index = attach(SDL_JOYSTICK_TYPE_GAMECONTROLLER, Axes.Length, Buttons.Length, 0);
             joysticks[i] = open(index);
         }
+        return joysticks;
+    }
+
+    /// <summary>
+    /// A button is down for any value but 0; an axis takes -1 to 1.
+    /// </summary>
+    internal static void Set(IntPtr joystick, string control, double value)
+    {
+        int button = Array.IndexOf(Buttons, control);
+        if (button >= 0)
+            setButton(joystick, button, (byte)(value != 0 ? 1 : 0));
+        else
+            setAxis(joystick, Array.IndexOf(Axes, control), (short)(value < 0 ? value * 32768 : value * 32767));
+    }
+
+    static void Play(List<PadEvent> events)
+    {
+        int pads = 0;
+        foreach (PadEvent e in events)
+            pads = Math.Max(pads, e.Pad);
+        IntPtr[] joysticks = Attach(pads);
 
         DateTime start = DateTime.Now;
         foreach (PadEvent e in events)
@@ -117,13 +152,7 @@ internal class StartupHook
             TimeSpan wait = start + TimeSpan.FromSeconds(e.Time) - DateTime.Now;
             if (wait > TimeSpan.Zero)
                 Thread.Sleep(wait);
-
-            IntPtr joystick = joysticks[e.Pad - 1];
-            int button = Array.IndexOf(Buttons, e.Control);
-            if (button >= 0)
-                setButton(joystick, button, (byte)(e.Value != 0 ? 1 : 0));
-            else
-                setAxis(joystick, Array.IndexOf(Axes, e.Control), (short)(e.Value < 0 ? e.Value * 32768 : e.Value * 32767));
+            Set(joysticks[e.Pad - 1], e.Control, e.Value);
         }
     }
 }
