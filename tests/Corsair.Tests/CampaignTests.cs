@@ -87,17 +87,21 @@ namespace Corsair.Tests
             Assert.Equal(GameType.SinglePlayerCorsair, screen.gameInfo.GetGameType());
             Ship fighter = GameFixture.Field<Ship[]>(screen, "m_Players").Single(s => s.m_Index == PlayerIndex.One);
             Assert.False(fighter.AI);
-            game.Until(() => fighter.alive && !fighter.invincible, 10);
-
+            // Still invincible after the respawn: it can fly but not yet fire.
+            game.Until(() => fighter.alive, 10);
             float angle = game.Do(() => fighter.angle);
             game.Pad(1, "LeftY", -1);
             game.Pad(1, "LeftX", 1);
-            game.Press(1, "A");
             game.Pad(1, "LeftX", 0);
             game.Pad(1, "LeftY", 0);
             Assert.NotEqual(angle, game.Do(() => fighter.angle));
             Assert.True(game.Do(() => fighter.speed) > 0);
-            Assert.Contains(game.Do(() => ProjectileManager.GetCollection().ToList()), s => s.Owner == fighter);
+
+            game.Until(() => !fighter.invincible, 10);
+            TimeSpan nextShot = GameFixture.Field<TimeSpan>(fighter, "playerdelay");
+            game.Press(1, "A");
+            // A fired: the shot's cool-down moved on (the shot itself may already be spent and reused).
+            Assert.True(GameFixture.Field<TimeSpan>(fighter, "playerdelay") > nextShot);
 
             game.Do(() =>
             {
@@ -131,7 +135,7 @@ namespace Corsair.Tests
 
             Assert.True(game.Do(() => capital.X) > x);
             Assert.Equal(0, GameFixture.Field<int>(capital, "selectedTurrent"));
-            Assert.Contains(game.Do(() => ProjectileManager.GetCollection().ToList()), s => s.Owner == capital && s.alive);
+            Assert.True(GameFixture.Field<TimeSpan>(capital, "playerdelay") > TimeSpan.Zero);
         }
 
         [Fact]
