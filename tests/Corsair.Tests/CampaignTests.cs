@@ -97,10 +97,15 @@ namespace Corsair.Tests
             Assert.NotEqual(angle, game.Do(() => fighter.angle));
             Assert.True(game.Do(() => fighter.speed) > 0);
 
-            game.Until(() => !fighter.invincible, 10);
+            // A fires: the shot's cool-down moves on (the shot itself may already be spent and
+            // reused). The turrets may shoot the fighter down first; it then tries again.
             TimeSpan nextShot = GameFixture.Field<TimeSpan>(fighter, "playerdelay");
-            game.Press(1, "A");
-            // A fired: the shot's cool-down moved on (the shot itself may already be spent and reused).
+            DateTime end = DateTime.Now.AddSeconds(30);
+            while (GameFixture.Field<TimeSpan>(fighter, "playerdelay") == nextShot && DateTime.Now < end)
+            {
+                game.Until(() => fighter.alive && !fighter.invincible, 10);
+                game.Press(1, "A");
+            }
             Assert.True(GameFixture.Field<TimeSpan>(fighter, "playerdelay") > nextShot);
 
             game.Do(() =>
