@@ -246,8 +246,8 @@ def xsb(bank_names, cues):
 
 def audio():
     xgs()
-    # MonoGame cannot play from a streamed bank, which is how the game opens "Wave Bank", so every
-    # cue plays from the in-memory "Music Bank": track 0 for effects, track 1 for music.
+    # Both banks are loaded into memory; every cue plays from the "Music Bank": track 0 for
+    # effects, track 1 for music.
     write('Audio/Wave Bank.xwb', xwb('Wave Bank', [0.1]))
     write('Audio/Music Bank.xwb', xwb('Music Bank', [0.1, 1.0]))
     cues = [(c, CATEGORIES.index('Default'), 0, 0) for c in CUES]

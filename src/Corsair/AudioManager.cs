@@ -46,9 +46,8 @@ namespace Corsair
             try 
             {
                 audioEngine = new AudioEngine(settingsFile); // load your audio settings file .xgs
-                // The four-argument constructor opens a streaming wave bank (offset 0, packet size
-                // 16), while musicBank is loaded whole into memory.
-                waveBank = new WaveBank(audioEngine, waveBankFile, 0, 16); // load your local wavebank .xwb
+                // Both wave banks are loaded whole into memory.
+                waveBank = new WaveBank(audioEngine, waveBankFile); // load your local wavebank .xwb
                 musicBank = new WaveBank(audioEngine, waveBankFile2); // load your global wavebank .xwb
                 soundBank = new SoundBank(audioEngine, soundBankFile); // load your soundbank .xsb
                 // One engine update right after loading; after that, Update runs it every frame.

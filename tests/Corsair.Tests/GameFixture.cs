@@ -233,6 +233,9 @@ namespace Corsair.Tests
             }
             if (Directory.Exists(DataFolder))
                 Directory.Delete(DataFolder, true);
+            // Closing the game, as accepting Exit does, must not throw.
+            if (failure != null)
+                ExceptionDispatchInfo.Capture(failure).Throw();
         }
     }
 }
