@@ -57,7 +57,6 @@ namespace Corsair
                 path = PathManager.GetPath(ship.spawnpoint);
                 if (path == null)
                     return;
-                path.inuse = true;
                 currentPoint = 0;
                 state = State.Chasing;
             }

@@ -88,10 +88,11 @@ namespace Corsair
         /// This method is used when getting the AudioCategory.
         /// </summary>
         /// <param name="cat">Soundbank Category</param>
-        public static AudioCategory GetCategory(string cat)
+        public static AudioCategory? GetCategory(string cat)
         {
-            // Needs Initialize to have run with audio hardware present; unlike GetCue and PlayCue
-            // there is no null guard.
+            // Null without audio, as GetCue is, so callers must handle null.
+            if (audioManager == null || audioManager.audioEngine == null)
+                return null;
             return audioManager.audioEngine.GetCategory(cat);
         }
 
@@ -169,6 +170,11 @@ namespace Corsair
                     {
                         waveBank.Dispose();
                         waveBank = null;
+                    }
+                    if (musicBank != null)
+                    {
+                        musicBank.Dispose();
+                        musicBank = null;
                     }
                     if (audioEngine != null)
                     {

@@ -1350,6 +1350,7 @@ namespace Corsair
                                         }
 
                                     }
+                                    state = GameState.LevelSetup;
                                 }
                                 else
                                 {
@@ -1381,6 +1382,7 @@ namespace Corsair
                                             looped = true;
                                         }
                                     }
+                                    state = GameState.LevelSetup;
                                 }
                                 else
                                 {

@@ -49,7 +49,7 @@ namespace Corsair
                 Vector2 point = thispath.m_points[0];
 
                 // 0 = top-left, 1 = top-right, 3 = bottom-left, 4 = bottom-right. Points matching
-                // none stay 0. The left test here is X < 300, while GetPath uses X < 200.
+                // none stay 0. GetPath sorts spawn points into the same corners.
                 if (point.X < 300 && point.Y < 200) thispath.side = 0;
                 if (point.X > 800 && point.Y < 200) thispath.side = 1;
                 if (point.X < 300 && point.Y > 400) thispath.side = 3;
@@ -71,9 +71,9 @@ namespace Corsair
         {
             int spawnside = 0;
             // Spawn points outside every corner fall into side 0.
-            if (spawnpoint.X < 200 && spawnpoint.Y < 200) spawnside = 0;
+            if (spawnpoint.X < 300 && spawnpoint.Y < 200) spawnside = 0;
             if (spawnpoint.X > 800 && spawnpoint.Y < 200) spawnside = 1;
-            if (spawnpoint.X < 200 && spawnpoint.Y > 400) spawnside = 3;
+            if (spawnpoint.X < 300 && spawnpoint.Y > 400) spawnside = 3;
             if (spawnpoint.X > 800 && spawnpoint.Y > 400) spawnside = 4;
 
             List<Path> validpaths = new List<Path>();
@@ -87,7 +87,10 @@ namespace Corsair
             // Returns null when no free path matches, so callers must handle null.
             if (validpaths.Count <= 0) return null;
 
-            return validpaths[random.Next(validpaths.Count)];
+            // The path stays in use until FreePath.
+            Path chosen = validpaths[random.Next(validpaths.Count)];
+            chosen.inuse = true;
+            return chosen;
         }
     }
 }

@@ -242,7 +242,7 @@ namespace Corsair
 
                 // check bottom
                 if (this.stars[i].Y > this.starfieldRectangle.Y +
-                    graphicsDevice.Viewport.Height)
+                    this.starfieldRectangle.Height)
                 {
                     this.stars[i].X = this.starfieldRectangle.X +
                         this.rand.Next(this.starfieldRectangle.Width);

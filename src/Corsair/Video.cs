@@ -72,10 +72,10 @@ namespace Corsair
             m_Font = font;
             currentframe = 0;
             this.loop = loop;
-            // Only framecount - 1 frames are built. delays, frametexs and sounds each need at
-            // least that many entries.
-            frames = new Frame[framecount - 1];
-            for (int i = 0; i < framecount-1; i++)
+            // One frame is built per entry. delays, frametexs and sounds each need at least
+            // framecount entries.
+            frames = new Frame[framecount];
+            for (int i = 0; i < framecount; i++)
             {
                 frames[i] = new Frame(delays[i], frametexs[i], sounds[i]);
             }
@@ -96,7 +96,7 @@ namespace Corsair
 
         public void UpdateTeleType(GameTime time)
         {
-            elapsedtimetype += (float)(time.ElapsedGameTime.TotalSeconds);
+            elapsedtimetype = (float)(time.ElapsedGameTime.TotalSeconds);
             totaltime += elapsedtimetype;
             if (totaltime > FramesPerSec)
             {

@@ -51,12 +51,12 @@ namespace GameStateManagement
             if (step != 0 && selectedEntry == 0)
             {
                 musicLevel = MathHelper.Clamp(musicLevel + step, 0, 10);
-                AudioManager.GetCategory("Music").SetVolume(musicLevel / 10f);
+                AudioManager.GetCategory("Music")?.SetVolume(musicLevel / 10f);
             }
             else if (step != 0 && selectedEntry == 1)
             {
                 effectsLevel = MathHelper.Clamp(effectsLevel + step, 0, 10);
-                AudioManager.GetCategory("Default").SetVolume(effectsLevel / 10f);
+                AudioManager.GetCategory("Default")?.SetVolume(effectsLevel / 10f);
             }
             SetMenuEntryText();
 

@@ -108,6 +108,19 @@ namespace Corsair.Tests
             }
             Assert.True(GameFixture.Field<TimeSpan>(fighter, "playerdelay") > nextShot);
 
+            // The capital ship wins the last level: one world is lost and the campaign goes on
+            // from an earlier level.
+            Ship[] ships = GameFixture.Field<Ship[]>(screen, "m_Players");
+            game.Do(() =>
+            {
+                typeof(Game1).GetField("currentLevelIndex", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(screen, 2);
+                foreach (Ship s in ships)
+                    s.lifes = 0;
+            });
+            game.Until(() => screen.state == Game1.GameState.Starting || screen.state == Game1.GameState.GameOverLoseCorsair, 20);
+            Assert.Equal(Game1.GameState.Starting, screen.state);
+            Assert.Equal(2, GameFixture.Field<int>(screen, "worldstodestroy"));
+
             game.Do(() =>
             {
                 typeof(Game1).GetField("score", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(screen, 31337);

@@ -71,8 +71,8 @@ namespace Corsair.Tests
             Options();
             Choose(2);
             SoundScreen sound = game.WaitFor<SoundScreen>();
-            AudioCategory music = game.Do(() => AudioManager.GetCategory("Music"));
-            AudioCategory effects = game.Do(() => AudioManager.GetCategory("Default"));
+            AudioCategory music = game.Do(() => AudioManager.GetCategory("Music").Value);
+            AudioCategory effects = game.Do(() => AudioManager.GetCategory("Default").Value);
 
             game.Press(1, "DPadLeft");
             game.Press(1, "DPadLeft");

@@ -184,7 +184,13 @@ namespace Corsair.Tests
                     Assert.Equal("\nAltair III\nColony world of the outer rim", first.PlanetDescription);
                     Assert.Equal(1280, first.LevelSplash.Width);
                     Assert.NotNull(first.LevelWinSplash);
-                    Assert.Equal(17, GameFixture.Field<Video.Frame[]>(first.Video, "frames").Length);
+                    Assert.Equal(18, GameFixture.Field<Video.Frame[]>(first.Video, "frames").Length);
+
+                    // The description types out at an even pace, all of it in 8 seconds: an
+                    // eighth of it in the first second.
+                    for (int i = 0; i < 60; i++)
+                        first.Video.UpdateTeleType(new GameTime(TimeSpan.Zero, TimeSpan.FromSeconds(1.0 / 60)));
+                    Assert.InRange(GameFixture.Field<int>(first.Video, "TextFrame"), first.PlanetDescription.Length / 8 - 1, first.PlanetDescription.Length / 8 + 1);
                 }
             });
         }
@@ -195,23 +201,23 @@ namespace Corsair.Tests
             game.Do(() =>
             {
                 PathManager.Initialize();
-                Vector2[] spawns = { new Vector2(100, 100), new Vector2(1100, 100), new Vector2(1100, 600), new Vector2(180, 600) };
-                int[] sides = { 0, 1, 4, 3 };
+                Vector2[] spawns = { new Vector2(100, 100), new Vector2(1100, 100), new Vector2(1100, 600), new Vector2(180, 600), new Vector2(250, 600) };
+                int[] sides = { 0, 1, 4, 3, 3 };
                 for (int i = 0; i < spawns.Length; i++)
                 {
                     Path path = PathManager.GetPath(spawns[i]);
                     Assert.NotNull(path);
                     Assert.Equal(sides[i], path.side);
                     Assert.All(path.m_points, p => Assert.True(p.X >= 136 && p.X <= 1144 && p.Y >= 85 && p.Y <= 635));
+                    PathManager.FreePath(path);
                 }
 
+                // A path handed out stays taken until it is freed.
                 List<Path> taken = new List<Path>();
                 Path next;
-                while ((next = PathManager.GetPath(spawns[0])) != null)
-                {
-                    next.inuse = true;
+                while ((next = PathManager.GetPath(spawns[0])) != null && taken.Count < 100)
                     taken.Add(next);
-                }
+                Assert.Equal(taken.Count, taken.Distinct().Count());
                 PathManager.FreePath(taken[0]);
                 Assert.Same(taken[0], PathManager.GetPath(spawns[0]));
                 taken.ForEach(PathManager.FreePath);
