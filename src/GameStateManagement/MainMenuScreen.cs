@@ -26,6 +26,11 @@ namespace GameStateManagement
         MenuEntry highScoresMenuEntry;
         MenuEntry exitMenuEntry;
 
+        /// <summary>
+        /// Set when a storage device was asked for while the Guide was showing.
+        /// </summary>
+        bool deviceSelectorWanted;
+
         #endregion
         #region Initialization
 
@@ -156,6 +161,13 @@ namespace GameStateManagement
                 MenuEntries.Remove(buyMenuEntry);
             }
 
+            if (deviceSelectorWanted && !Guide.IsVisible)
+            {
+                deviceSelectorWanted = false;
+                object stateObj = "GetDevice for Player One";
+                Guide.BeginShowStorageDeviceSelector(GetDevice, stateObj);
+            }
+
             // The entry list is settled before the base update runs over the entries.
             base.Update(gameTime, otherScreenHasFocus, coveredByOtherScreen);
         }
@@ -202,14 +214,9 @@ namespace GameStateManagement
                 if (Guide.IsVisible &&
                     (ScreenManager.Storage == null || !ScreenManager.Storage.IsConnected))
                 {
-                    while (Guide.IsVisible)
-                    {
-                        if (!Guide.IsVisible)
-                        {
-                            object stateObj = "GetDevice for Player One";
-                            Guide.BeginShowStorageDeviceSelector(GetDevice, stateObj);
-                        }
-                    }
+                    // The selector can't open over the Guide; Update opens it once the Guide
+                    // has closed.
+                    deviceSelectorWanted = true;
                 }
                 else if (ScreenManager.Storage == null ||
                     (ScreenManager.Storage != null && !ScreenManager.Storage.IsConnected))
@@ -252,14 +259,9 @@ namespace GameStateManagement
                 if (Guide.IsVisible &&
                     (ScreenManager.Storage == null || !ScreenManager.Storage.IsConnected))
                 {
-                    while (Guide.IsVisible)
-                    {
-                        if (!Guide.IsVisible)
-                        {
-                            object stateObj = "GetDevice for Player One";
-                            Guide.BeginShowStorageDeviceSelector(GetDevice, stateObj);
-                        }
-                    }
+                    // The selector can't open over the Guide; Update opens it once the Guide
+                    // has closed.
+                    deviceSelectorWanted = true;
                 }
                 else if (ScreenManager.Storage == null ||
                     (ScreenManager.Storage != null && !ScreenManager.Storage.IsConnected))

@@ -62,7 +62,7 @@ namespace GameStateManagement
             // A half-size origin centres the text on position.
             Vector2 origin = font.MeasureString(text) / 2;
 
-            spriteBatch.DrawString(font, text, position, Color.White, 0,
+            spriteBatch.DrawString(font, text, position, color, 0,
                                    origin, 1, SpriteEffects.None, 0);
         }
 

@@ -35,6 +35,11 @@ namespace GameStateManagement
             m_Gear = content.Load<Texture2D>("MenuTextures\\gear2");
         }
 
+        public override void UnloadContent()
+        {
+            content.Unload();
+        }
+
         /// <summary>
         /// The constructor is private, so instances come only through Load.
         /// </summary>

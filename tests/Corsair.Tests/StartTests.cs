@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Corsair;
@@ -31,6 +32,26 @@ namespace Corsair.Tests
 
             Assert.Equal(0, splash);
             Assert.True(menu > splash);
+
+            // The entry under the cursor is drawn in yellow.
+            MainMenuScreen mainMenu = game.MainMenu();
+            Color[] pixels = game.Do(() =>
+            {
+                GraphicsDevice device = game.Game.GraphicsDevice;
+                using (RenderTarget2D target = new RenderTarget2D(device, 400, 100))
+                {
+                    device.SetRenderTarget(target);
+                    device.Clear(Color.Black);
+                    game.Screens.SpriteBatch.Begin();
+                    GameFixture.Field<List<MenuEntry>>(mainMenu, "menuEntries")[0].Draw(mainMenu, new Vector2(200, 50), true, new GameTime());
+                    game.Screens.SpriteBatch.End();
+                    device.SetRenderTarget(null);
+                    Color[] data = new Color[400 * 100];
+                    target.GetData(data);
+                    return data;
+                }
+            });
+            Assert.Contains(pixels, p => p.R > 200 && p.G > 200 && p.B < 60);
         }
 
         [Fact]
