@@ -148,11 +148,11 @@ namespace GameStateManagement
                 // who are not signed in are shown as Player N.
                 if (signedIn.Equals(false))
                 {
-                    MessageBoxScreen confirmBuyMessageBox = new MessageBoxScreen("Would you like to sign in your player?");
+                    MessageBoxScreen confirmSignInMessageBox = new MessageBoxScreen("Would you like to sign in your player?");
 
-                    confirmBuyMessageBox.Accepted += confirmSignInMessageBox_Accepted;
+                    confirmSignInMessageBox.Accepted += confirmSignInMessageBox_Accepted;
                 
-                    ScreenManager.AddScreen(confirmBuyMessageBox, playerIndex);
+                    ScreenManager.AddScreen(confirmSignInMessageBox, playerIndex);
                 }
 
                 // The new cursor starts on entry 0 even if another player has locked it. Selecting

@@ -21,16 +21,16 @@ namespace GameStateManagement
             : base("Co-Op Mode")
         {
             // Create our menu entries.
-            MenuEntry MainGameMenuEntry = new MenuEntry("Play as Raider");
-            MenuEntry DecimatorGameMenuEntry = new MenuEntry("Play as Raider");
-            MenuEntry TopGunGameMenuEntry = new MenuEntry("Play as Raider");
-            MenuEntry CoOpGameMenuEntry = new MenuEntry("Play as Raider");
+            MenuEntry placeShip1 = new MenuEntry("Play as Raider");
+            MenuEntry placeShip2 = new MenuEntry("Play as Raider");
+            MenuEntry placeShip3 = new MenuEntry("Play as Raider");
+            MenuEntry placeShip4 = new MenuEntry("Play as Raider");
 
             // Add entries to the menu.
-            MenuEntries.Add(MainGameMenuEntry);
-            MenuEntries.Add(DecimatorGameMenuEntry);
-            MenuEntries.Add(TopGunGameMenuEntry);
-            MenuEntries.Add(CoOpGameMenuEntry);
+            MenuEntries.Add(placeShip1);
+            MenuEntries.Add(placeShip2);
+            MenuEntries.Add(placeShip3);
+            MenuEntries.Add(placeShip4);
         }
 
 

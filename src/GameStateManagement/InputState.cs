@@ -164,18 +164,18 @@ namespace GameStateManagement
         public bool IsMenuCancel(PlayerIndex? controllingPlayer,
                                  out PlayerIndex playerIndex)
         {
-            bool temp = false;
+            bool pressed = false;
             // Escape, Back and B all count as cancel.
-            temp = IsNewKeyPress(Keys.Escape, controllingPlayer, out playerIndex) ||
+            pressed = IsNewKeyPress(Keys.Escape, controllingPlayer, out playerIndex) ||
                    IsNewButtonPress(Buttons.Back, controllingPlayer, out playerIndex) ||
                    IsNewButtonPress(Buttons.B, controllingPlayer, out playerIndex);
-            if (temp)
+            if (pressed)
             {
                 // Unlike the other menu checks, cancel has no sound flag, so every detected cancel
                 // plays MenuWrong.
                 Corsair.AudioManager.PlayCue("MenuWrong");
             }
-            return temp;
+            return pressed;
         }
 
         /// <summary>

@@ -23,7 +23,7 @@ namespace GameStateManagement
         MenuEntry buyMenuEntry;
         MenuEntry singleGameMenuEntry;
         MenuEntry optionsMenuEntry;
-        MenuEntry highScoresMenuEntry;
+        MenuEntry howToPlayMenuEntry;
         MenuEntry exitMenuEntry;
 
         /// <summary>
@@ -43,7 +43,7 @@ namespace GameStateManagement
         {
             // Create our menu entries.
             singleGameMenuEntry = new MenuEntry("New Game");
-            highScoresMenuEntry = new MenuEntry("How to Play");
+            howToPlayMenuEntry = new MenuEntry("How to Play");
             optionsMenuEntry = new MenuEntry("Options");
             exitMenuEntry = new MenuEntry("Exit");
 
@@ -52,14 +52,14 @@ namespace GameStateManagement
             // Hook up menu event handlers.
             singleGameMenuEntry.Selected += new EventHandler<PlayerIndexEventArgs>(singleGameMenuEntrySelected);
             optionsMenuEntry.Selected += OptionsMenuEntrySelected;
-            highScoresMenuEntry.Selected += highScoresMenuEntry_Selected;
+            howToPlayMenuEntry.Selected += howToPlayMenuEntry_Selected;
             // Exit goes through OnCancel, so it shows the same confirmation box as pressing Back.
             exitMenuEntry.Selected += OnCancel;
             buyMenuEntry.Selected += buyMenuEntry_Selected;
 
             // Add entries to the menu.
             MenuEntries.Add(singleGameMenuEntry);
-            MenuEntries.Add(highScoresMenuEntry);
+            MenuEntries.Add(howToPlayMenuEntry);
             MenuEntries.Add(optionsMenuEntry);
 
            // The Contains guard stops the buy entry being added twice when several gamers qualify.
@@ -74,7 +74,7 @@ namespace GameStateManagement
             MenuEntries.Add(exitMenuEntry);
         }
 
-        void highScoresMenuEntry_Selected(object sender, PlayerIndexEventArgs e)
+        void howToPlayMenuEntry_Selected(object sender, PlayerIndexEventArgs e)
         {
                 ScreenManager.AddScreen(new HowToPlayMenuScreen(), e.PlayerIndex);
         }
@@ -132,7 +132,7 @@ namespace GameStateManagement
                     {
                         MenuEntries.Clear();
                         MenuEntries.Add(singleGameMenuEntry);
-                        MenuEntries.Add(highScoresMenuEntry);
+                        MenuEntries.Add(howToPlayMenuEntry);
                         MenuEntries.Add(optionsMenuEntry);
                         MenuEntries.Add(buyMenuEntry);
                         MenuEntries.Add(exitMenuEntry);

@@ -69,13 +69,13 @@ namespace GameStateManagement
             SpriteFont font = ScreenManager.Font;
             string text = "Push Start to Join";
 
-            Vector2 viewportSize = font.MeasureString(text) / 2;
+            Vector2 bounds = font.MeasureString(text) / 2;
             
             spriteBatch.Begin();
             // The prompt is drawn in its own batch before base.Draw, so the menu renders on top of
             // it.
             if(flash)
-                spriteBatch.DrawString(font, text, new Vector2(640, 600), Color.White, 0, viewportSize, 1f, SpriteEffects.None, 0);
+                spriteBatch.DrawString(font, text, new Vector2(640, 600), Color.White, 0, bounds, 1f, SpriteEffects.None, 0);
             spriteBatch.End();
             base.Draw(gameTime);
         }

@@ -147,22 +147,22 @@ namespace GameStateManagement
                 return false;
             if (hasSelected < numOfPlayers)
                 return false;
-            // Despite the names, isCorsair is set by the capital-ship entries (4 and above) and
-            // isRaider by the fighters (3 and below).
-            bool isRaider = false;
-            bool isCorsair = false;
+            // decimatorPicked is set by the capital-ship entries (4 and above) and corsairPicked by
+            // the fighters (3 and below).
+            bool corsairPicked = false;
+            bool decimatorPicked = false;
             for (int i = 0; i < selectedEntris.Length; i++)
             {
                 if (selectedEntris[i].number >= 4 && selectedEntris[i].IsSelected)
                 {
-                    isCorsair = true;
+                    decimatorPicked = true;
                 }
                 if (selectedEntris[i].number <= 3 && selectedEntris[i].IsSelected)
                 {
-                    isRaider = true;
+                    corsairPicked = true;
                 }
             }
-            if (!isRaider || !isCorsair)
+            if (!corsairPicked || !decimatorPicked)
             {
                 return false;
             }
@@ -354,12 +354,11 @@ namespace GameStateManagement
                         if (AllPlayersReady())
                         {
                             GameInfo gameInfo = new GameInfo(GameType.Versus);
-                            foreach (var i in m_Players)
+                            foreach (Players joined in m_Players)
                             {
-                                if (i.player != null)
+                                if (joined.player != null)
                                 {
-                                    PlayerIndex? j = i.player;
-                                    gameInfo.AddPlayerInfo(new PlayerInfo(i.player.Value, GetShipTypeFromPlayer(j.Value)));
+                                    gameInfo.AddPlayerInfo(new PlayerInfo(joined.player.Value, GetShipTypeFromPlayer(joined.player.Value)));
                                 }
                             }
                             LoadingScreen.Load(ScreenManager, true, m_Players[gamepadOrKey].player, new GameScreen[] { new Game1(gameInfo) });
@@ -369,18 +368,18 @@ namespace GameStateManagement
                         // gamepadOrKey, which works because both are the PlayerIndex value.
                         if (!m_Players[gamepadOrKey].hasSelected)
                         {
-                            bool swag = true;
+                            bool canSelect = true;
                             int player1 = selectedEntris[(int)m_Players[gamepadOrKey].player].number;
                             for (int j = 0; j < selectedEntris.Length; j++)
                             {
                                 if (j != gamepadOrKey && selectedEntris[j].number == player1 && selectedEntris[j].IsSelected)
                                 {
-                                    swag = false;
+                                    canSelect = false;
                                     AudioManager.PlayCue("MenuWrong");
                                     break;
                                 }
                             }
-                            if (swag)
+                            if (canSelect)
                             {
                                 selectedEntris[(int)m_Players[gamepadOrKey].player].IsSelected = true;
                                 AudioManager.PlayCue("MenuSelect");

@@ -147,7 +147,7 @@ namespace GameStateManagement
         private bool AllPlayersReady()
         {
             int numPlayers = 0;
-            int numN = 0;
+            int numJoined = 0;
             for (int count = 0; count < m_Players.Length; count++)
             {
                 //If theres a player
@@ -162,14 +162,14 @@ namespace GameStateManagement
                     numPlayers++;
                     if (m_Players[count].player != null)
                     {
-                        numN++;
+                        numJoined++;
                     }
                 }
             }
 
             //If we find a player that hasnt selected then we know
             //not all the players have selected so everyone is not ready
-            if (numPlayers < numN)
+            if (numPlayers < numJoined)
             {
                 return false;
             }
@@ -337,8 +337,8 @@ namespace GameStateManagement
                             {
                                 if (player.player != null)
                                 {
-                                    PlayerIndex inde = (PlayerIndex)player.player;
-                                    info.AddPlayerInfo(new PlayerInfo(inde, GetShipTypeFromPlayer(inde)));
+                                    PlayerIndex index = (PlayerIndex)player.player;
+                                    info.AddPlayerInfo(new PlayerInfo(index, GetShipTypeFromPlayer(index)));
                                 }
                             }
                             const bool backgroundScreens = true;
@@ -506,7 +506,7 @@ namespace GameStateManagement
             {
                 MenuEntry entry = menuEntries[i];
                 bool isSelected = false;
-                bool hsaSelected = false;
+                bool hasSelected = false;
                 int selectedNumber = -1;
                 PlayerIndex? playerselecting = null;
                 for (int count = 0; count < selectedEntris.Length; count++)
@@ -516,7 +516,7 @@ namespace GameStateManagement
                     if (i == selectedEntris[count].number && IsActive)
                     {
                         selectedNumber = selectedEntris[count].number;
-                        hsaSelected = selectedEntris[count].IsSelected;
+                        hasSelected = selectedEntris[count].IsSelected;
                         playerselecting = selectedEntris[count].player;
                         isSelected = true;
                     }
@@ -527,7 +527,7 @@ namespace GameStateManagement
                 // but every entry still moves the position 256 pixels to the right.
                 if (i <= 3)
                 {
-                    if (selectedNumber == i && hsaSelected != false)
+                    if (selectedNumber == i && hasSelected != false)
                     {
                         spriteBatch.Draw(entryGraphics[i], position, null, Color.DarkGray,
                         0, new Vector2(0, 0), 0.7f, SpriteEffects.None, 0);

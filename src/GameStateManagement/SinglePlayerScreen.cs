@@ -7,33 +7,33 @@ namespace GameStateManagement {
 	/// </summary>
 	internal class SinglePlayerScreen : MenuScreen {
 		/// <summary>
-		/// Entries are wired by behaviour, not by handler name: "Corsair" opens the ship selection
-		/// screen, while "Decimator" starts a game at once with a fixed Decimator ship.
+		/// "Corsair" opens the ship selection screen, while "Decimator" starts a game at once
+		/// with a fixed Decimator ship.
 		/// </summary>
 		public SinglePlayerScreen()
 			: base("Single Player") {
 			
 			MenuEntry corsairGameMenuEntry = new MenuEntry("Corsair");
-            MenuEntry shipGameMenuEntry = new MenuEntry("Decimator");
+            MenuEntry decimatorGameMenuEntry = new MenuEntry("Decimator");
 			MenuEntry mainGameMenuEntry = new MenuEntry("Back");
 
 
-			corsairGameMenuEntry.Selected += ShipGameMenuEntrySelected;
-			shipGameMenuEntry.Selected += CorsairGameMenuEntrySelected;
+			corsairGameMenuEntry.Selected += CorsairGameMenuEntrySelected;
+			decimatorGameMenuEntry.Selected += DecimatorGameMenuEntrySelected;
 			mainGameMenuEntry.Selected += MainGameMenuEntry_Selected;
 
 			// Entries appear in the menu in the order they are added here.
 			MenuEntries.Add(corsairGameMenuEntry);
-			MenuEntries.Add(shipGameMenuEntry);
+			MenuEntries.Add(decimatorGameMenuEntry);
 			MenuEntries.Add(mainGameMenuEntry);
 		}
 
-		private void ShipGameMenuEntrySelected(object sender, PlayerIndexEventArgs e)
+		private void CorsairGameMenuEntrySelected(object sender, PlayerIndexEventArgs e)
 		{
             LoadingScreen.Load(ScreenManager, false, e.PlayerIndex, new BackgroundScreen(), new SinglePlayerCorsairSelect());
 		}
 
-		private void CorsairGameMenuEntrySelected(object sender, PlayerIndexEventArgs e) {
+		private void DecimatorGameMenuEntrySelected(object sender, PlayerIndexEventArgs e) {
 			GameInfo gameInfo = new GameInfo(GameType.SinglePlayerDecimator);
 			PlayerInfo playerInfo = new PlayerInfo(e.PlayerIndex, ShipType.Decimator);
 			// Game1 is built from gameInfo, so the player must be added before the screen is

@@ -109,14 +109,14 @@ namespace GameStateManagement
         /// Returns true if any active player has already selected the ship with
         /// the given index.
         /// </summary>
-        /// <param name="itemRadio"></param>
+        /// <param name="menunumber"></param>
         /// <returns></returns>
-        private Boolean IsSelected(int itemRadio)
+        private Boolean IsSelected(int menunumber)
         {
             for (int i = 0; i < selectedEntris.Length; i++)
             {
                 // Only confirmed picks block an entry; a cursor merely resting on it does not.
-                if (selectedEntris[i].number == itemRadio &&
+                if (selectedEntris[i].number == menunumber &&
                     selectedEntris[i].IsSelected == true)
                     return true;
             }
@@ -237,9 +237,9 @@ namespace GameStateManagement
                 }
                 if (isSignedIn.Equals(false))
                 {
-                    MessageBoxScreen confirmSignInMessageBox1 = new MessageBoxScreen("Would you like to sign in your player?");
-                    confirmSignInMessageBox1.Accepted += new EventHandler<PlayerIndexEventArgs>(confirmSignInMessageBox_Accepted);
-                    ScreenManager.AddScreen(confirmSignInMessageBox1, playerIndex);
+                    MessageBoxScreen confirmSignInMessageBox = new MessageBoxScreen("Would you like to sign in your player?");
+                    confirmSignInMessageBox.Accepted += new EventHandler<PlayerIndexEventArgs>(confirmSignInMessageBox_Accepted);
+                    ScreenManager.AddScreen(confirmSignInMessageBox, playerIndex);
                 }
                 // A new joiner's cursor always starts on entry 0, whatever anyone else has
                 // confirmed.
@@ -317,13 +317,13 @@ namespace GameStateManagement
                         {
                             Boolean isOkayToPick = true;
                             int playerShip = selectedEntris[(int)m_Players[i].player].number;
-                            for (int xx = 0; xx < selectedEntris.Length; xx++)
+                            for (int j = 0; j < selectedEntris.Length; j++)
                             {
                                 // i is both the m_Players slot and this player's selectedEntris
                                 // slot, so this skips only the player's own entry.
-                                if (xx != i)
-                                   if (selectedEntris[xx].number == playerShip)
-                                       if (selectedEntris[xx].IsSelected == true)
+                                if (j != i)
+                                   if (selectedEntris[j].number == playerShip)
+                                       if (selectedEntris[j].IsSelected == true)
                                        {
                                            AudioManager.PlayCue("MenuWrong");
                                            isOkayToPick = false;

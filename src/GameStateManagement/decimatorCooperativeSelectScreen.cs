@@ -26,12 +26,12 @@ namespace GameStateManagement
             : base("Co-Op Mode")
         {
             // Create our menu entries.
-            MenuEntry playGameMenuEntry = new MenuEntry("Play as Raider");
-            MenuEntry MainGameMenuEntry = new MenuEntry("Play as Raider");
+            MenuEntry placeShip1 = new MenuEntry("Play as Raider");
+            MenuEntry placeShip2 = new MenuEntry("Play as Raider");
 
             // Add entries to the menu.
-            MenuEntries.Add(playGameMenuEntry);
-            MenuEntries.Add(MainGameMenuEntry);
+            MenuEntries.Add(placeShip1);
+            MenuEntries.Add(placeShip2);
         }
 
         void MainGameMenuEntry_Selected(object sender, PlayerIndexEventArgs e)
