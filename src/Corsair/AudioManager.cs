@@ -38,7 +38,7 @@ namespace Corsair
         /// <param name="settingsFile">File name of .xgs</param>
         /// <param name="waveBankFile">File name of wavebank .xwb</param>
         /// <param name="soundBankFile">File name of soundbank .xsb</param>
-        private AudioManager(Game game, string settingsFile, string waveBankFile, string waveBankFile2, string soundBankFile)
+        private AudioManager(Game game, string settingsFile, string waveBankFile, string musicBankFile, string soundBankFile)
             : base(game)
         {
             // Only NoAudioHardwareException is caught; any other load failure propagates out of
@@ -48,7 +48,7 @@ namespace Corsair
                 audioEngine = new AudioEngine(settingsFile); // load your audio settings file .xgs
                 // Both wave banks are loaded whole into memory.
                 waveBank = new WaveBank(audioEngine, waveBankFile); // load your local wavebank .xwb
-                musicBank = new WaveBank(audioEngine, waveBankFile2); // load your global wavebank .xwb
+                musicBank = new WaveBank(audioEngine, musicBankFile); // load your global wavebank .xwb
                 soundBank = new SoundBank(audioEngine, soundBankFile); // load your soundbank .xsb
                 // One engine update right after loading; after that, Update runs it every frame.
                 audioEngine.Update();
@@ -72,10 +72,10 @@ namespace Corsair
         /// <param name="settingsFile">File name of .xgs</param>
         /// <param name="waveBankFile">File name of wavebank .xwb</param>
         /// <param name="soundBankFile">File name of soundbank .xsb</param>
-        public static void Initialize(Game game, string settingsFile, string waveBankFile, string waveBankFile2, string soundBankFile)
+        public static void Initialize(Game game, string settingsFile, string waveBankFile, string musicBankFile, string soundBankFile)
         {
             // Calling this again replaces the static instance used by the static methods.
-            audioManager = new AudioManager(game, settingsFile, waveBankFile, waveBankFile2, soundBankFile);
+            audioManager = new AudioManager(game, settingsFile, waveBankFile, musicBankFile, soundBankFile);
             // With a null game the component is never registered, so the game loop never calls its
             // Update.
             if (game != null) game.Components.Add(audioManager); // Add AudioManager GameComponent in your game

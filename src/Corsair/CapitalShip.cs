@@ -543,11 +543,11 @@ namespace Corsair
                     float frontspeed = turrent.velocity.Length();
 
                     float frontClosing = 0f;
-                    int leador = PathManager.random.Next(100);
+                    int leadRoll = PathManager.random.Next(100);
 
                     // About 35% of the time the turret aims 25 velocity-steps ahead of the target
                     // instead of straight at it, which mixes leading shots with direct ones.
-                    if (leador >= 65)
+                    if (leadRoll >= 65)
                     {
                         frontClosing = 25f;
                     }

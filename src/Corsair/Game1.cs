@@ -1316,7 +1316,7 @@ namespace Corsair
                                 // The level is marked not won before the wrap scan, so it is not
                                 // chosen as a resume point.
                                 currentLevel.Won = false;
-                                int wontimes = 0;
+                                int notWon = 0;
                                 // Each capital-ship level win costs the corsairs one world; at
                                 // zero the campaign is lost.
                                 worldstodestroy--;
@@ -1337,15 +1337,15 @@ namespace Corsair
                                     {
                                         if (!l.Won)
                                         {
-                                            wontimes++;
+                                            notWon++;
                                         }
                                         else
                                         {
-                                            // wontimes counts only levels that are not won and
+                                            // notWon counts only levels that are not won and
                                             // were seen earlier in the scan. The resulting index
                                             // therefore depends on the order of levels in the
                                             // list.
-                                            currentLevelIndex = wontimes;
+                                            currentLevelIndex = notWon;
                                             looped = true;
                                         }
 
@@ -1360,7 +1360,7 @@ namespace Corsair
                                 break;
                             case GameType.CoOpCorsair:
                                 currentLevel.Won = false;
-                                int wontimes2 = 0;
+                                int notWon2 = 0;
                                 worldstodestroy--;
                                 if (worldstodestroy <= 0)
                                 {
@@ -1374,11 +1374,11 @@ namespace Corsair
                                     {
                                         if (!l.Won)
                                         {
-                                            wontimes2++;
+                                            notWon2++;
                                         }
                                         else
                                         {
-                                            currentLevelIndex = wontimes2;
+                                            currentLevelIndex = notWon2;
                                             looped = true;
                                         }
                                     }
@@ -1395,7 +1395,7 @@ namespace Corsair
                                 if (GetStartPush())
                                 {
                                     currentLevel.Won = false;
-                                    int wontimes3 = 0;
+                                    int notWon3 = 0;
                                     worldstodestroy--;
                                     if (worldstodestroy <= 0)
                                     {
@@ -1411,11 +1411,11 @@ namespace Corsair
                                         {
                                             if (!l.Won)
                                             {
-                                                wontimes3++;
+                                                notWon3++;
                                             }
                                             else
                                             {
-                                                currentLevelIndex = wontimes3;
+                                                currentLevelIndex = notWon3;
                                                 looped = true;
                                             }
                                         }
@@ -1430,7 +1430,7 @@ namespace Corsair
                                 if (GetStartPush())
                                 {
                                     currentLevel.Won = false;
-                                    int wontimes4 = 0;
+                                    int notWon4 = 0;
                                     worldstodestroy--;
                                     if (worldstodestroy <= 0)
                                     {
@@ -1444,11 +1444,11 @@ namespace Corsair
                                         {
                                             if (!l.Won)
                                             {
-                                                wontimes4++;
+                                                notWon4++;
                                             }
                                             else
                                             {
-                                                currentLevelIndex = wontimes4;
+                                                currentLevelIndex = notWon4;
                                                 looped = true;
                                             }
                                         }
@@ -1474,7 +1474,7 @@ namespace Corsair
                     if (gameInfo.GetGameType() != GameType.Versus && gameInfo.GetGameType() != GameType.TopGun)
                     {
                         currentLevelIndex++;
-                        int wontimes = 0;
+                        int notWon = 0;
                         // Same wrap scan as in CapitalWin: the last level flagged Won sets the new
                         // index from the count of unwon levels before it.
                         if (currentLevelIndex == levels.m_Levels.Count)
@@ -1483,11 +1483,11 @@ namespace Corsair
                             {
                                 if (!l.Won)
                                 {
-                                    wontimes++;
+                                    notWon++;
                                 }
                                 else
                                 {
-                                    currentLevelIndex = wontimes;
+                                    currentLevelIndex = notWon;
                                     looped = true;
                                 }
                             }

@@ -61,7 +61,7 @@ namespace Corsair
         Frame[] frames;
         string description;
         int TextFrame = 0;
-        float FramesPerSec;
+        float SecondsPerTextFrame;
         float totaltime=0f;
         SpriteFont m_Font;
 
@@ -83,7 +83,7 @@ namespace Corsair
             // The time threshold per character is 8 divided by the text length, e.g. 80 characters
             // gives 0.1. Empty text divides by zero and gives infinity, so no character ever
             // appears.
-            FramesPerSec = (8) / length;
+            SecondsPerTextFrame = 8 / length;
         }
 
         public void DrawTeleType(SpriteBatch spriteBatch)
@@ -98,7 +98,7 @@ namespace Corsair
         {
             elapsedtimetype = (float)(time.ElapsedGameTime.TotalSeconds);
             totaltime += elapsedtimetype;
-            if (totaltime > FramesPerSec)
+            if (totaltime > SecondsPerTextFrame)
             {
                 // TextFrame never passes the text length, so Substring stays in range.
                 if (TextFrame >= description.Length)
@@ -109,7 +109,7 @@ namespace Corsair
                 {
                     TextFrame++;
                     AudioManager.PlayCue("TeleType");
-                    totaltime -= FramesPerSec;
+                    totaltime -= SecondsPerTextFrame;
                 }
             }
         }
