@@ -389,13 +389,11 @@ namespace Corsair
                 health -= (int)damageAmount;
                 if (m_Index.HasValue)
                 {
-                    var index = m_Index.Value;
-                    GamePad.SetVibration(index, .20f, 0f);
+                    GamePad.SetVibration(m_Index.Value, .20f, 0f);
                 }
                 if (m_Index2.HasValue)
                 {
-                    var index = m_Index2.Value;
-                    GamePad.SetVibration(index, .20f, 0f);
+                    GamePad.SetVibration(m_Index2.Value, .20f, 0f);
                 }
                 // Rumble is held for one second after the latest hit. UpdateShip stops it once
                 // this time has passed.
@@ -421,13 +419,11 @@ namespace Corsair
                     ReSpawn();
                     if (m_Index.HasValue)
                     {
-                        var index = m_Index.Value;
-                        GamePad.SetVibration(index, .9f, 0f);
+                        GamePad.SetVibration(m_Index.Value, .9f, 0f);
                     }
                     if (m_Index2.HasValue)
                     {
-                        var index = m_Index2.Value;
-                        GamePad.SetVibration(index, .9f, 0f);
+                        GamePad.SetVibration(m_Index2.Value, .9f, 0f);
                     }
                 }
             }
@@ -471,13 +467,11 @@ namespace Corsair
             {
                 if (m_Index.HasValue)
                 {
-                    var index = m_Index.Value;
-                    GamePad.SetVibration(index, .9f, 0f);
+                    GamePad.SetVibration(m_Index.Value, .9f, 0f);
                 }
                 if (m_Index2.HasValue)
                 {
-                    var index = m_Index2.Value;
-                    GamePad.SetVibration(index, .9f, 0f);
+                    GamePad.SetVibration(m_Index2.Value, .9f, 0f);
                 }
                 game.state = Game1.GameState.ShipWin;
             }
@@ -492,13 +486,11 @@ namespace Corsair
             {
                 if (m_Index.HasValue)
                 {
-                    PlayerIndex index = m_Index.Value;
-                    GamePad.SetVibration(index, 0, 0);
+                    GamePad.SetVibration(m_Index.Value, 0, 0);
                 }
                 if (m_Index2.HasValue)
                 {
-                    var index = m_Index2.Value;
-                    GamePad.SetVibration(index, .0f, 0f);
+                    GamePad.SetVibration(m_Index2.Value, .0f, 0f);
                 }
             }
             // A dead ship only drives the respawn timer. It does not aim, fire, move or update its
@@ -537,11 +529,6 @@ namespace Corsair
                     // than targets, each extra turret picks a random target.
                     if (turrentSelector >= m_Targets.Count)
                         turrentSelector = PathManager.random.Next(m_Targets.Count);
-                    Vector2 distance = m_Targets[turrentSelector].position - turrent.position;
-
-                    float distanceTotarget = distance.Length();
-                    float frontspeed = turrent.velocity.Length();
-
                     float frontClosing = 0f;
                     int leadRoll = PathManager.random.Next(100);
 
@@ -702,7 +689,7 @@ namespace Corsair
                         //Single Player
 
                         var id = m_Index.HasValue ? m_Index.Value : m_Index2.Value;
-                        Move(new PlayerIndex?(id));
+                        Move(id);
                         var state = GamePad.GetState(id);
                         if (state.Triggers.Right > .9f || state.Triggers.Left > .9f)
                         {

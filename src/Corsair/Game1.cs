@@ -136,7 +136,7 @@ namespace Corsair
         public GameState state = GameState.LevelSetup;
         TimeSpan starting;
         TimeSpan timerspan;
-        GamePadState[] gamePadStates = new GamePadState[4];
+        GamePadState[] gamePadStates = new GamePadState[InputState.MaxInputs];
         Cue music = null;
 
         public enum GameState
@@ -710,8 +710,8 @@ namespace Corsair
             if (input == null)
                 throw new ArgumentNullException("input");
             
-            bool[] gamePadDisconnected = new bool[4]; //Used for pausing
-            bool[] pauseButtonDown = new bool[4]; //Used for Pausing
+            bool[] gamePadDisconnected = new bool[InputState.MaxInputs]; //Used for pausing
+            bool[] pauseButtonDown = new bool[InputState.MaxInputs]; //Used for Pausing
             
             if(state== GameState.Fighting || state== GameState.TutorialCorsair || state== GameState.TutorialDecimator)
             {
@@ -750,7 +750,7 @@ namespace Corsair
                             {
                                 // Rumble is cleared on all four pads before pausing so no
                                 // controller keeps vibrating behind the menu.
-                                for (int i = 0; i < 4; i++)
+                                for (int i = 0; i < InputState.MaxInputs; i++)
                                 {
                                     GamePad.SetVibration((PlayerIndex)i, 0.0f, 0.0f);
                                 }
@@ -769,7 +769,7 @@ namespace Corsair
                         // press pause in the same frame, two pause screens are added.
                         if (pauseButtonDown[(int)capital.m_Index] || gamePadDisconnected[(int)capital.m_Index])
                         {
-                            for (int i = 0; i < 4; i++)
+                            for (int i = 0; i < InputState.MaxInputs; i++)
                             {
                                 GamePad.SetVibration((PlayerIndex)i, 0.0f, 0.0f);
                             }
@@ -781,7 +781,7 @@ namespace Corsair
                     {
                         if (pauseButtonDown[(int)capital.m_Index2] || gamePadDisconnected[(int)capital.m_Index2])
                         {
-                            for (int i = 0; i < 4; i++)
+                            for (int i = 0; i < InputState.MaxInputs; i++)
                             {
                                 GamePad.SetVibration((PlayerIndex)i, 0.0f, 0.0f);
                             }
@@ -822,7 +822,7 @@ namespace Corsair
 
                 // The accumulator drives the "Push Start" blink: text shows for the first second,
                 // hides for the next, then the cycle restarts at 2000 ms.
-                timeAccumaltor += (float)gameTime.ElapsedGameTime.Milliseconds;
+                timeAccumaltor += gameTime.ElapsedGameTime.Milliseconds;
                 if (timeAccumaltor > 1000)
                 {
                     flash = false;
@@ -1207,7 +1207,7 @@ namespace Corsair
                 {
                     // Rumble is cleared before each level so nothing carries over from the last
                     // fight.
-                    for (int i = 0; i < 4; i++)
+                    for (int i = 0; i < InputState.MaxInputs; i++)
                     {
                         GamePad.SetVibration((PlayerIndex)i, 0.0f, 0.0f);
                     }
@@ -1599,8 +1599,7 @@ namespace Corsair
                 {
                     if (DateTime.Now > LevelStartDelay)
                     {
-                        string p;
-                        p = "Unknown";
+                        string p = "Unknown";
                         // "Unknown" is kept when no signed-in gamer matches the controlling pad.
                         // The lookup result is only recorded in single-player.
                         foreach (SignedInGamer player in Gamer.SignedInGamers)
@@ -1627,8 +1626,7 @@ namespace Corsair
                 {
                     if (DateTime.Now > LevelStartDelay)
                     {
-                        string p;
-                        p = "Unknown";
+                        string p = "Unknown";
                         foreach (SignedInGamer player in Gamer.SignedInGamers)
                         {
                             if (player.PlayerIndex == ControllingPlayer)
@@ -1655,8 +1653,7 @@ namespace Corsair
                 {
                     if (DateTime.Now > LevelStartDelay)
                     {
-                        string p;
-                        p = "Unknown";
+                        string p = "Unknown";
                         foreach (SignedInGamer player in Gamer.SignedInGamers)
                         {
                             if (player.PlayerIndex == ControllingPlayer)
@@ -1676,8 +1673,7 @@ namespace Corsair
                 {
                     if (DateTime.Now > LevelStartDelay)
                     {
-                        string p;
-                        p = "Unknown";
+                        string p = "Unknown";
                         foreach (SignedInGamer player in Gamer.SignedInGamers)
                         {
                             if (player.PlayerIndex == ControllingPlayer)
@@ -1743,12 +1739,9 @@ namespace Corsair
                 m_Players[i].ReSpawn(time, true);
                 m_Players[i].alive = false;
             }
-            PlayerIndex? index, index2;
-            index = null; index2 = null;
             // The capital ship is rebuilt with the same pad indexes, so its controllers survive
             // between levels.
-            index = capital.m_Index; index2 = capital.m_Index2;
-            capital = new CapitalShip(index, index2, this, spriteBatch);
+            capital = new CapitalShip(capital.m_Index, capital.m_Index2, this, spriteBatch);
             // Shots and every particle system are cleared so nothing from the last level carries
             // into the new one.
             ProjectileManager.GetCollection().Clear();

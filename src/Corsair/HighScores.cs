@@ -198,10 +198,7 @@ namespace Corsair
         {
             public int Compare(HighScore score1, HighScore score2)
             {
-                int result = 1;
-                result = score2.score.CompareTo(score1.score);
-
-                return result;
+                return score2.score.CompareTo(score1.score);
             }
         }
 

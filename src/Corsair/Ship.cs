@@ -218,7 +218,7 @@ namespace Corsair
             if (time.TotalGameTime > EnergyRecharge)
             {
                 energy+=15;
-                energy = (int)MathHelper.Clamp((float)energy, 0, 250);
+                energy = (int)MathHelper.Clamp(energy, 0, 250);
                 EnergyRecharge = time.TotalGameTime + TimeSpan.FromSeconds(1);
             }
             // Without a pad index the state stays default, so nothing reads as pressed.
@@ -227,7 +227,7 @@ namespace Corsair
             if (!AI && m_Index != null)
             {
                 // Full stick deflection turns 0.095 rad (about 5.4°) per frame.
-                angle += (float)currentState.ThumbSticks.Left.X * 0.095f;
+                angle += currentState.ThumbSticks.Left.X * 0.095f;
                 if (!AI) accelerating = false;
                 if (currentState.ThumbSticks.Left.Y > 0)
                 {
@@ -322,7 +322,7 @@ namespace Corsair
 
         public void FireShot(GameTime time)
         {
-            StandardShot shot = ProjectileManager.GetProjectile(typeof(StandardShot)) as StandardShot;
+            StandardShot shot = ProjectileManager.GetProjectile(typeof(StandardShot));
             // The shot inherits the ship's velocity. The sound plays even if no projectile was
             // available.
             if (shot != null) { shot.Initialize(this, this.velocity, time, 3); }

@@ -51,7 +51,7 @@ namespace GameStateManagement
 
             // The Milliseconds property is only the milliseconds part of the elapsed time, which
             // is enough for per-frame steps under a second.
-            timeAccumaltor += (float)gameTime.ElapsedGameTime.Milliseconds;
+            timeAccumaltor += gameTime.ElapsedGameTime.Milliseconds;
             // The prompt shows for the first second and hides for the second, so it completes one
             // blink every 2000 ms.
             if (timeAccumaltor > 1000)
