@@ -25,9 +25,9 @@ namespace Corsair
                 // to.
                 doc.XmlResolver = null;
 
-                string scorePath = Microsoft.Xna.Framework.Storage.StorageContainer.TitleLocation + "/Content/" + filename;
+                string levelsPath = Microsoft.Xna.Framework.Storage.StorageContainer.TitleLocation + "/Content/" + filename;
 
-                doc.Load(scorePath);
+                doc.Load(levelsPath);
 
                 //Get all level nodes
                 XmlNodeList nodes = doc.SelectNodes("Levels/Level");

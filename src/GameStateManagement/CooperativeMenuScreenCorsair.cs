@@ -468,16 +468,16 @@ namespace GameStateManagement
             SpriteBatch spriteBatch = ScreenManager.SpriteBatch;
             SpriteFont spriteFont = ScreenManager.Font;
 
-            Vector2 stacked = new Vector2(168, 256);
+            Vector2 position = new Vector2(168, 256);
 
             // Squaring eases the slide. Half-way through a transition the cards have moved a
             // quarter of the full distance: 64 pixels coming in, or 128 going out.
             float transitionOffset = (float)Math.Pow(TransitionPosition, 2);
 
             if (ScreenState == ScreenState.TransitionOn)
-                stacked.X -= transitionOffset * 256;
+                position.X -= transitionOffset * 256;
             else
-                stacked.X += transitionOffset * 512;
+                position.X += transitionOffset * 512;
 
             spriteBatch.Begin();
 
@@ -516,16 +516,16 @@ namespace GameStateManagement
                 {
                     if (selected == i && hasSelected == true)
                     {
-                        spriteBatch.Draw(entryGraphics[i], stacked, null, Color.DarkGray, 0, new Vector2(0, 0), 0.7f, SpriteEffects.None, 0);
+                        spriteBatch.Draw(entryGraphics[i], position, null, Color.DarkGray, 0, new Vector2(0, 0), 0.7f, SpriteEffects.None, 0);
                     }
                     else
                     {
-                        spriteBatch.Draw(entryGraphics[i], stacked, null, Color.White, 0, new Vector2(0, 0), 0.7f, SpriteEffects.None, 0);
+                        spriteBatch.Draw(entryGraphics[i], position, null, Color.White, 0, new Vector2(0, 0), 0.7f, SpriteEffects.None, 0);
                     }
 
                     if (isSelected == true)
                     {
-                        spriteBatch.Draw(menuSelect, stacked, null, Color.White, 0, new Vector2(0, 0), 0.7f, SpriteEffects.None, 0);
+                        spriteBatch.Draw(menuSelect, position, null, Color.White, 0, new Vector2(0, 0), 0.7f, SpriteEffects.None, 0);
 
                         string name = "";
 
@@ -552,15 +552,15 @@ namespace GameStateManagement
                             name = name.Substring(0, 10);
                         }
                       
-                        // Centres the name under the card, which is scaled to 0.7. With stacked.Y
+                        // Centres the name under the card, which is scaled to 0.7. With position.Y
                         // at 256, the text sits at y 179 + 230 = 409.
-                        spriteBatch.DrawString(this.ScreenManager.Font, name, new Vector2(stacked.X + ((int)(entryGraphics[0].Width * 0.7f)) / 2 - ((ScreenManager.Font.MeasureString(name)).X / 2), ((int)(stacked.Y * 0.7f)) + 230), Color.Green);
+                        spriteBatch.DrawString(this.ScreenManager.Font, name, new Vector2(position.X + ((int)(entryGraphics[0].Width * 0.7f)) / 2 - ((ScreenManager.Font.MeasureString(name)).X / 2), ((int)(position.Y * 0.7f)) + 230), Color.Green);
                     }
                 }
 
                 // Cards are spaced 256 pixels apart starting from x 168, whether or not they were
                 // drawn.
-                stacked.X += 256;
+                position.X += 256;
             }
 
             Vector2 titlePosition = new Vector2(640, 100);
