@@ -75,7 +75,7 @@ namespace Corsair
                 shieldRechage = time.TotalGameTime + TimeSpan.FromSeconds(8);
             }
 
-            energy = (int)MathHelper.Clamp(energy, 0, energyMax);
+            energy = MathHelper.Clamp(energy, 0, energyMax);
 
             // The box is rebuilt only when Moved is set. Changing position without setting Moved
             // leaves the old box in place.
@@ -92,7 +92,7 @@ namespace Corsair
         {
             // Fractional damage is truncated, so 12.9 removes 12.
             energy -= (int)damageAmount;
-            energy = (int)MathHelper.Clamp(energy, 0, energyMax);
+            energy = MathHelper.Clamp(energy, 0, energyMax);
 
             // With a maximum of 1000: 600 and above gives default sparks, 300–599 gives yellow,
             // 1–299 gives red, and 0 gives none.

@@ -218,7 +218,7 @@ namespace Corsair
             if (time.TotalGameTime > EnergyRecharge)
             {
                 energy+=15;
-                energy = (int)MathHelper.Clamp(energy, 0, 250);
+                energy = MathHelper.Clamp(energy, 0, 250);
                 EnergyRecharge = time.TotalGameTime + TimeSpan.FromSeconds(1);
             }
             // Without a pad index the state stays default, so nothing reads as pressed.
